@@ -55,23 +55,23 @@ namespace Inheritance1Example
             ActiveRecordStarter.CreateSchema();
             
             
-            var bDl = new BiuroRachunkowe { Nazwa = "Ksiegowosc1" };
-            var bB1 = new BiuroRachunkowe { Nazwa = "Ksiegowosc2" };
-            var kOB = new Klient { Nazwa = "Klient1" };
-            var tM1 = new Klient { Nazwa = "Klient2" };
-            var kO1 = new Klient { Nazwa = "Klient3" };
-            var kM = new Klient { Nazwa = "Klient4" };
-            var kB1 = new Klient { Nazwa = "Klient5" };
+            var biuro1 = new BiuroRachunkowe { Nazwa = "Ksiegowosc1" };
+            var biuro2 = new BiuroRachunkowe { Nazwa = "Ksiegowosc2" };
+            var klient1 = new Klient { Nazwa = "Klient1" };
+            var klient2 = new Klient { Nazwa = "Klient2" };
+            var klient3 = new Klient { Nazwa = "Klient3" };
+            var klient4 = new Klient { Nazwa = "Klient4" };
+            var klient5 = new Klient { Nazwa = "Klient5" };
 
-            bDl.L_Klient.Add(kOB);
-            bDl.L_Klient.Add(tM1);
-            bDl.L_Klient.Add(kO1);
+            biuro1.L_Klient.Add(klient1);
+            biuro1.L_Klient.Add(klient2);
+            biuro1.L_Klient.Add(klient3);
 
-            bB1.L_Klient.Add(kM);
-            bB1.L_Klient.Add(kB1);
+            biuro2.L_Klient.Add(klient4);
+            biuro2.L_Klient.Add(klient5);
 
-            bDl.Save();
-            bB1.Save();
+            biuro1.Save();
+            biuro2.Save();
 
              
 
