@@ -94,12 +94,12 @@ namespace ManyToManyExample
             ActiveRecordStarter.CreateSchema();
 
 
-            Kategoria ksiazka_proza = new Kategoria
+            Kategoria kategoria_proza = new Kategoria
             {
                 Nazwa = "Powieść"
             };
 
-            Kategoria ksiazka_sf = new Kategoria
+            Kategoria kategoria_sf = new Kategoria
             {
                 Nazwa = "SF"
             };
@@ -117,10 +117,10 @@ namespace ManyToManyExample
             {
                 Tytul = "Mistrz i Małgorzata"
             };
-            ksiazka1.L_Kategoria.Add(ksiazka_proza);
-            ksiazka1.L_Kategoria.Add(ksiazka_sf);
-            ksiazka2.L_Kategoria.Add(ksiazka_sf);
-            ksiazka3.L_Kategoria.Add(ksiazka_proza);
+            ksiazka1.L_Kategoria.Add(kategoria_proza);
+            ksiazka1.L_Kategoria.Add(kategoria_sf);
+            ksiazka2.L_Kategoria.Add(kategoria_sf);
+            ksiazka3.L_Kategoria.Add(kategoria_proza);
             ksiazka1.Save();
             ksiazka2.Save();
             ksiazka3.Save();
